@@ -6,7 +6,7 @@ using System;
 internal class Module
 {
     [STAThread]
-    public static int main(string[] args)
+    public static int Main(string[] args)
     {
         int num = default(int);
         // Any escaping exception is reported through the current thread group, as a JVM would
