@@ -33,7 +33,8 @@ class Handler(BaseHTTPRequestHandler):
         if photo is None:
             return self.reply(400, "no myfile part")
         query = parse_qs(url.query)
-        uploads.append(tuple(query.get(k, [""])[0] for k in ("userid", "picnumb")) + (photo, query.get("q", [""])[0]))
+        field = lambda name: query.get(name, [""])[0]
+        uploads.append((field("userid"), field("picnumb"), photo, field("q")))
         self.reply(200, "http://127.0.0.1:%d/answer/%d" % (self.server.server_port, len(uploads)))
 
     def do_GET(self):

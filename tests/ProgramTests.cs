@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using System.Text;
 using Xunit;
 
 // Runs the built program as its own process, as a user does, in a fresh folder, with its
