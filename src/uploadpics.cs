@@ -13,21 +13,25 @@ public class uploadpics : global::java.lang.Object
     {
         int num = 0;
         string[] array = new string[4];
+        // Outside the try: without a log there is nothing to go on with, so main throws.
+        mylog = new global::java.io.PrintWriter("helpmesee.log", "UTF-8");
         try
         {
-            mylog = new global::java.io.PrintWriter("helpmesee.log", "UTF-8");
             global::java.lang.String.newhelper();
             string text = "helpmesee.ini";
             global::java.io.BufferedReader bufferedReader = new global::java.io.BufferedReader(new global::java.io.InputStreamReader(new global::java.io.FileInputStream(text), "UTF-8"));
-            // Discards the first character of the file, such as a byte-order mark, before line
-            // reading starts.
-            bufferedReader.read();
             while ((text = bufferedReader.readLine()) != null)
             {
                 // Only the first four lines are kept. Any further lines are ignored.
                 if (num >= 4)
                 {
                     break;
+                }
+                // Drops a byte-order mark, as Notepad writes before the first line; a file without
+                // one keeps its first character.
+                if (num == 0 && text.StartsWith('\uFEFF'))
+                {
+                    text = text.Substring(1);
                 }
                 array[num] = text;
                 num++;
@@ -148,16 +152,17 @@ public class uploadpics : global::java.lang.Object
             global::java.io.PrintWriter urlWriter = new global::java.io.PrintWriter("helpmesee.url", "UTF-8");
             urlWriter.println(result);
             urlWriter.close();
-            return 1;
+            return 0;
         }
         catch (global::System.Exception ex)
         {
-            // Exceptions that do not map to java.lang.Exception are rethrown. Java exceptions fall
-            // through to the cleanup below.
+            // Exceptions that do not map to java.lang.Exception are rethrown. Java exceptions are
+            // reported and fall through to the cleanup below.
             if (ByteCodeHelper.MapException<global::java.lang.Exception>(ex, ByteCodeHelper.MapFlags.Unused) == null)
             {
                 throw;
             }
+            global::java.lang.Throwable.instancehelper_printStackTrace(ex);
         }
         // Reached only after a failure, because the success path returns early.
         if (connection != null)

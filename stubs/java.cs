@@ -209,11 +209,6 @@ namespace java.io
         // .NET's StreamReader buffers already.
         public BufferedReader(Reader input) : base(input.reader) { }
 
-        public int read()
-        {
-            return reader.Read();
-        }
-
         public string readLine()
         {
             return reader.ReadLine();

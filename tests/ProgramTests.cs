@@ -57,10 +57,15 @@ public class ProgramTests(PictureService service) : IClassFixture<PictureService
     public void UploadsPhotoThenFetchesAnswer()
     {
         File.WriteAllBytes(Path.Combine(dir, "photo.jpg"), Enumerable.Range(0, 3000).Select(i => (byte)i).ToArray());
-        Assert.Equal(0, Run("photo.jpg\nu1\n7\nwhat is this?\n").code);
-        Assert.StartsWith(service.Proxy + "/answer/", Read("helpmesee.url"));
-        Run("");
-        Assert.Equal("user u1 picture 7: 3000 bytes, asked: what is this?\n", Read("helpmesee.txt"));
+        // An ini saved with a byte-order mark, as Notepad does, and one saved without.
+        foreach (var (bom, picture) in new[] { (Bom, 7), ("", 8) })
+        {
+            File.WriteAllText(Path.Combine(dir, "helpmesee.ini"), bom + $"photo.jpg\nu1\n{picture}\nwhat is this?\n");
+            Assert.Equal(0, Run().code);
+            Assert.StartsWith(service.Proxy + "/answer/", Read("helpmesee.url"));
+            Run("");
+            Assert.Equal($"user u1 picture {picture}: 3000 bytes, asked: what is this?\n", Read("helpmesee.txt"));
+        }
     }
 
     [Fact]
