@@ -21,9 +21,9 @@ public class ProgramTests(PictureService service) : IClassFixture<PictureService
     static readonly string Bom = "\uFEFF";
     readonly string dir = Directory.CreateTempSubdirectory().FullName;
 
-    (int code, string error) Run(string ini = null)
+    (int code, string error) Run(string ini = null, bool bom = true)
     {
-        if (ini != null) File.WriteAllText(Path.Combine(dir, "helpmesee.ini"), Bom + ini);
+        if (ini != null) File.WriteAllText(Path.Combine(dir, "helpmesee.ini"), (bom ? Bom : "") + ini);
         var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "uploadpics.dll")) { WorkingDirectory = dir, RedirectStandardError = true };
         start.Environment["http_proxy"] = service.Proxy;
         start.Environment.Remove("no_proxy");
@@ -58,10 +58,9 @@ public class ProgramTests(PictureService service) : IClassFixture<PictureService
     {
         File.WriteAllBytes(Path.Combine(dir, "photo.jpg"), Enumerable.Range(0, 3000).Select(i => (byte)i).ToArray());
         // An ini saved with a byte-order mark, as Notepad does, and one saved without.
-        foreach (var (bom, picture) in new[] { (Bom, 7), ("", 8) })
+        foreach (var (bom, picture) in new[] { (true, 7), (false, 8) })
         {
-            File.WriteAllText(Path.Combine(dir, "helpmesee.ini"), bom + $"photo.jpg\nu1\n{picture}\nwhat is this?\n");
-            Assert.Equal(0, Run().code);
+            Assert.Equal(0, Run($"photo.jpg\nu1\n{picture}\nwhat is this?\n", bom).code);
             Assert.StartsWith(service.Proxy + "/answer/", Read("helpmesee.url"));
             Run("");
             Assert.Equal($"user u1 picture {picture}: 3000 bytes, asked: what is this?\n", Read("helpmesee.txt"));
