@@ -17,7 +17,6 @@ public class uploadpics : global::java.lang.Object
         mylog = new global::java.io.PrintWriter("helpmesee.log", "UTF-8");
         try
         {
-            global::java.lang.String.newhelper();
             string text = "helpmesee.ini";
             global::java.io.BufferedReader bufferedReader = new global::java.io.BufferedReader(new global::java.io.InputStreamReader(new global::java.io.FileInputStream(text), "UTF-8"));
             while ((text = bufferedReader.readLine()) != null)

@@ -5,15 +5,6 @@ namespace java.lang
 {
     public class Object { }
 
-    public static class String
-    {
-        // Java's new String().
-        public static string newhelper()
-        {
-            return "";
-        }
-    }
-
     public class Throwable : global::System.Exception
     {
         public Throwable(string message) : base(message) { }
