@@ -8,7 +8,7 @@ internal class Module
     [STAThread]
     public static int Main(string[] args)
     {
-        int num = default(int);
+        int exitCode = 0;
         // Any escaping exception is reported through the current thread group, as a JVM would
         // report it, and the process exit code becomes 1.
         try
@@ -21,13 +21,13 @@ internal class Module
             global::System.Exception e = global::ikvm.runtime.Util.mapException(ex);
             global::java.lang.Thread thread = global::java.lang.Thread.currentThread();
             thread.getThreadGroup().uncaughtException(thread, e);
-            num = 1;
+            exitCode = 1;
         }
         finally
         {
             // Runs whether main succeeded or threw.
             global::ikvm.runtime.Startup.exitMainThread();
         }
-        return num;
+        return exitCode;
     }
 }
