@@ -11,50 +11,50 @@ public class uploadpics : global::java.lang.Object
     [ThrowsAttribute(new string[] { "java.io.FileNotFoundException", "java.io.UnsupportedEncodingException" })]
     public static void main(string[] args)
     {
-        int num = 0;
-        string[] array = new string[4];
+        int lineCount = 0;
+        string[] settings = new string[4];
         // Outside the try: without a log there is nothing to go on with, so main throws.
         mylog = new global::java.io.PrintWriter("helpmesee.log", "UTF-8");
         try
         {
-            string text = "helpmesee.ini";
-            global::java.io.BufferedReader bufferedReader = new global::java.io.BufferedReader(new global::java.io.InputStreamReader(new global::java.io.FileInputStream(text), "UTF-8"));
-            while ((text = bufferedReader.readLine()) != null)
+            global::java.io.BufferedReader bufferedReader = new global::java.io.BufferedReader(new global::java.io.InputStreamReader(new global::java.io.FileInputStream("helpmesee.ini"), "UTF-8"));
+            string line;
+            while ((line = bufferedReader.readLine()) != null)
             {
                 // Only the first four lines are kept. Any further lines are ignored.
-                if (num >= 4)
+                if (lineCount >= 4)
                 {
                     break;
                 }
                 // Drops a byte-order mark, as Notepad writes before the first line; a file without
                 // one keeps its first character.
-                if (num == 0 && text.StartsWith('\uFEFF'))
+                if (lineCount == 0 && line.StartsWith('\uFEFF'))
                 {
-                    text = text.Substring(1);
+                    line = line.Substring(1);
                 }
-                array[num] = text;
-                num++;
+                settings[lineCount] = line;
+                lineCount++;
             }
             bufferedReader.close();
         }
         catch (global::java.io.IOException ex)
         {
-            global::java.io.IOException ex2 = ByteCodeHelper.MapException<global::java.io.IOException>(ex, ByteCodeHelper.MapFlags.NoRemapping);
-            global::java.lang.Throwable.instancehelper_printStackTrace(ex2);
+            global::java.io.IOException mapped = ByteCodeHelper.MapException<global::java.io.IOException>(ex, ByteCodeHelper.MapFlags.NoRemapping);
+            global::java.lang.Throwable.instancehelper_printStackTrace(mapped);
         }
         mylog.println("read helpmesee.ini ok");
         // Logs how many settings lines were read, from 0 to 4.
-        mylog.println(num);
-        if (num == 4)
+        mylog.println(lineCount);
+        if (lineCount == 4)
         {
-            mylog.println(new global::java.lang.StringBuilder().append("uploadFile ").append(array[0]).append(" ")
-                .append(array[1])
+            mylog.println(new global::java.lang.StringBuilder().append("uploadFile ").append(settings[0]).append(" ")
+                .append(settings[1])
                 .append(" ")
-                .append(array[2])
+                .append(settings[2])
                 .append(" ")
-                .append(array[3])
+                .append(settings[3])
                 .toString());
-            uploadFile(array[0], array[1], array[2], array[3]);
+            uploadFile(settings[0], settings[1], settings[2], settings[3]);
         }
         else
         {
